@@ -146,6 +146,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                         xlsgen.groupSheetInfo = groupSheetInfo;
                         xlsgen.gErrDetail = gErrDetail;
                         xlsgen.DispWord = DispWord;
+                        xlsgen.AreaGroupCount = AreaGroupCount;
                         xlsgen.SaveReportFile();
 
                         xlsgen = null;

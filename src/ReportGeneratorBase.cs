@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Lorvolin.Bus.AdminConsole.ReportTool
 {
@@ -73,5 +74,72 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
             SaveDirPath = string.Empty;
             SaveFileName = string.Empty;
         }
+
+        #region Excel
+        /// <summary>
+        /// ターゲットのセルの取得
+        /// </summary>
+        /// <param name="sheet">対象のシートオブジェクト</param>
+        /// <param name="row">行</param>
+        /// <param name="Column">列</param>
+        /// <returns>セルオブジェクト</returns>
+        protected dynamic ExcelGetCell(dynamic sheet, int row, int Column)
+        {
+            return sheet.GetType().InvokeMember("Cells",
+                BindingFlags.GetProperty, null, sheet, new object[] { row, Column});
+        }
+
+        /// <summary>
+        /// 選択範囲の取得
+        /// </summary>
+        /// <param name="sheet">対象のシートオブジェクト</param>
+        /// <param name="cellStart">セル開始</param>
+        /// <param name="cellEnd">セル終了</param>
+        /// <returns>範囲オブジェクト</returns>
+        protected dynamic ExcelGetRange(dynamic sheet, dynamic cellStart, dynamic cellEnd)
+        {
+            return sheet.GetType().InvokeMember
+            (
+                "Range", BindingFlags.GetProperty, null, sheet, new object[] { cellStart, cellEnd }
+            );
+        }
+
+        /// <summary>
+        /// Excelオブジェクトのプロパティ値を取得する
+        /// </summary>
+        /// <param name="excelObj">対象のExcelオブジェクト</param>
+        /// <param name="propertyName">プロパティ名</param>
+        /// <param name="indexerList">プロパティについている引数の値を配列で指定します</param>
+        /// <returns>プロパティの値</returns>
+        protected dynamic ExcelGetProperty(dynamic excelObj, string propertyName, object[] indexerList)
+        {
+            return excelObj.GetType().InvokeMember(propertyName,
+                BindingFlags.GetProperty, null, excelObj, indexerList);
+        }
+
+        /// <summary>
+        /// プロパティに対して値を設定を行います
+        /// </summary>
+        /// <param name="excelObj">対象のExcelオブジェクト</param>
+        /// <param name="propertyName">プロパティ名</param>
+        /// <param name="parameter">プロパティに設定するオブジェクト</param>
+        protected void ExcelSetProperty(dynamic excelObj, string propertyName, object[] parameter)
+        {
+            excelObj.GetType().InvokeMember(propertyName,
+                BindingFlags.SetProperty, null, excelObj, parameter);
+        }
+
+        /// <summary>
+        /// メソッドの実行
+        /// </summary>
+        /// <param name="excelObj">対象のExcelオブジェクト</param>
+        /// <param name="methodName">メソッド名</param>
+        /// <param name="argumentList">引数</param>
+        protected dynamic ExcelMethodExecution(dynamic excelObj, string methodName, object[] argumentList)
+        {
+            return excelObj.GetType().InvokeMember(methodName,
+	            BindingFlags.InvokeMethod, null, excelObj, argumentList);
+        }
+        #endregion // Excel
     }
 }
