@@ -460,11 +460,11 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                     {
                         if (data.Row >= 20)
                         {
-                            throw new InvalidOperationException("Row value should be less than 4.");
+                            throw new InvalidOperationException("Row value should be less than 20.");
                         }
                         if (data.Column >= 4)
                         {
-                            throw new InvalidOperationException("Column value should be less than 20.");
+                            throw new InvalidOperationException("Column value should be less than 4.");
                         }
 
                         cell = ExcelGetCell(sheet, row + data.Row, column + data.Column);
