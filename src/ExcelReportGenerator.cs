@@ -641,9 +641,9 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                     Marshal.ReleaseComObject(cell);
                     cell = null;
 
-                    if (maxRow < deviceInfo.ItemInfoList.Count)
+                    if (maxRow < deviceInfo.ItemTitleList.Count)
                     {
-                        maxRow = deviceInfo.ItemInfoList.Count;
+                        maxRow = deviceInfo.ItemTitleList.Count;
                     }
                 }
 
@@ -689,7 +689,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                 }
 
                 // 列幅設定
-                for (int i = colStart; i <= maxRow; i++)
+                for (int i = colStart; i < colStart + maxRow; i++)
                 {
                     //列NO番目の番地へ
                     cell = ExcelGetCell(sheet, 1, i);
