@@ -120,7 +120,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
 
                     case FileType.Kazool:
                         ExcelKazoolGenerator xlsgen = new ExcelKazoolGenerator();
-                        xlsgen.SaveDirPath = SaveDirPath;
+                        xlsgen.SaveDirPath = saveDirPath;
                         xlsgen.ExcelBasePath = ExcelBasePath;
                         xlsgen.ExcelFileName = ExcelFileName;
                         xlsgen.OutPutIn = OutPutIn;
@@ -165,7 +165,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
             {   //保存先フォルダが存在しない場合はフォルダ生成
                 Directory.CreateDirectory(returnDirPath);
             }
-            return returnDirPath;
+            return Path.GetFullPath(returnDirPath);
         }
     }
 }
