@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace Lorvolin.Bus.AdminConsole.ReportTool
@@ -31,7 +30,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
         {
             dynamic xlApp = null;
             dynamic bookList = null;
-            dynamic worksheet = null;
+            dynamic workbook = null;
             dynamic sheetFront = null;
             dynamic sheetInfo = null;
             dynamic sheetProject = null;
@@ -52,11 +51,11 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                 xlApp = Activator.CreateInstance(excelType);
                 ExcelSetProperty(xlApp, "SheetsInNewWorkbook", new object[] { 4 });
                 bookList = ExcelGetProperty(xlApp, "Workbooks", null);
-                worksheet = ExcelMethodExecution(bookList, "Add", null);
-                sheetFront = ExcelGetProperty(worksheet, "Sheets", new object[] { 1 });
-                sheetInfo = ExcelGetProperty(worksheet, "Sheets", new object[] { 2 });
-                sheetProject = ExcelGetProperty(worksheet, "Sheets", new object[] { 3 });
-                sheetOthers = ExcelGetProperty(worksheet, "Sheets", new object[] { 4 });
+                workbook = ExcelMethodExecution(bookList, "Add", null);
+                sheetFront = ExcelGetProperty(workbook, "Sheets", new object[] { 1 });
+                sheetInfo = ExcelGetProperty(workbook, "Sheets", new object[] { 2 });
+                sheetProject = ExcelGetProperty(workbook, "Sheets", new object[] { 3 });
+                sheetOthers = ExcelGetProperty(workbook, "Sheets", new object[] { 4 });
                 ExcelSetProperty(sheetFront, "Name", new object[] { "Front Page" });
                 SetSheetPrintMargin(sheetFront, 16, 16, 16, 16);
                 ExcelSetProperty(sheetInfo, "Name", new object[] { "Camera Info" });
@@ -88,10 +87,10 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                     {
                         ExcelSetProperty(xlApp, "DisplayAlerts", new object[] { false });    //保存時の上書き確認メッセージ非表示
 
-                        if (worksheet != null && errorFlag == false)
+                        if (workbook != null && errorFlag == false)
                         {
-                            ExcelMethodExecution(worksheet, "SaveAs", new object[] { filePath });       // ファイルを保存
-                            ExcelMethodExecution(worksheet, "Close", new object[] { false });           //ファイルを閉じる
+                            ExcelMethodExecution(workbook, "SaveAs", new object[] { filePath });        // ファイルを保存
+                            ExcelMethodExecution(workbook, "Close", new object[] { false });            //ファイルを閉じる
                         }
 
                         ExcelMethodExecution(xlApp, "Quit", null);                                      // Excelアプリケーション終了
@@ -124,9 +123,9 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                         Marshal.ReleaseComObject(sheetOthers);
                     }
 
-                    if (worksheet != null)
+                    if (workbook != null)
                     {
-                        Marshal.ReleaseComObject(worksheet);
+                        Marshal.ReleaseComObject(workbook);
                     }
 
                     if (bookList != null)
@@ -527,12 +526,12 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                         {
                             //高さに合わせて
                             setHeight = maxPictureHeight;
-                            setWidth = maxPictureHeight * pictureWidth / (double)pictureHeight;
+                            setWidth = maxPictureHeight * pictureWidth / pictureHeight;
                         }
                         else
                         {
                             //幅に合わせて
-                            setHeight = (maxPictureWidth * pictureHeight) / (double)pictureWidth;
+                            setHeight = (maxPictureWidth * pictureHeight) / pictureWidth;
                             setWidth = maxPictureWidth;
                         }
 
