@@ -62,7 +62,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
         {
             //作成するレポートファイルの元となるドキュメント
             FixedDocument xpsDocument = new FixedDocument();
-            xpsDocument.DocumentPaginator.PageSize = new Size((double)PAGE_WIDTH, (double)PAGE_HEIGHT);
+            xpsDocument.DocumentPaginator.PageSize = new Size(PAGE_WIDTH, PAGE_HEIGHT);
 
             //フロントページの作成
             if (this.FrontPageInfo != null)
@@ -184,12 +184,12 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
             PageContent pageContent = new PageContent();
 
             FixedPage fixedPage = new FixedPage();
-            fixedPage.Width = (double)PAGE_WIDTH;
-            fixedPage.Height = (double)PAGE_HEIGHT;
+            fixedPage.Width = PAGE_WIDTH;
+            fixedPage.Height = PAGE_HEIGHT;
 
             ReportFrontpageView frontpageView = new ReportFrontpageView();
-            frontpageView.Width = (double)PAGE_WIDTH;
-            frontpageView.Height = (double)PAGE_HEIGHT;
+            frontpageView.Width = PAGE_WIDTH;
+            frontpageView.Height = PAGE_HEIGHT;
 
             //表示情報の取得
             frontpageView.TextBlock_DateTime.Text = this.FrontPageInfo.Date;
@@ -221,8 +221,8 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
             PageContent pageContent = new PageContent();
 
             FixedPage fixedPage = new FixedPage();
-            fixedPage.Width = (double)PAGE_WIDTH;
-            fixedPage.Height = (double)PAGE_HEIGHT;
+            fixedPage.Width = PAGE_WIDTH;
+            fixedPage.Height = PAGE_HEIGHT;
 
             ReportCameraDataBaseView cameraDataBaseView = new ReportCameraDataBaseView();
             cameraDataBaseView.Width = PAGE_WIDTH - (this.LayoutMargin * 2);
@@ -241,7 +241,7 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                 cameraDataview.Width = cameraDataBaseView.Width;
 
                 //カメラの数は4固定なので、高さは4で割る
-                cameraDataview.Height = (cameraDataBaseView.Height - pageNoAreaHeight) / 4;
+                cameraDataview.Height = (cameraDataBaseView.Height - pageNoAreaHeight) / CAMERA_COUNT_INPAGE;
 
                 //カメラのTextBlock/Border(20x4)を配列にする
                 var TB = new TextBlock[][]{
@@ -349,12 +349,12 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
             PageContent pageContent = new PageContent();
 
             FixedPage fixedPage = new FixedPage();
-            fixedPage.Width = (double)PAGE_WIDTH;
-            fixedPage.Height = (double)PAGE_HEIGHT;
+            fixedPage.Width = PAGE_WIDTH;
+            fixedPage.Height = PAGE_HEIGHT;
 
             ReportDeviceInfoListView deviceInfoListView = new ReportDeviceInfoListView();
-            deviceInfoListView.Width = (double)PAGE_WIDTH;
-            deviceInfoListView.Height = (double)PAGE_HEIGHT;
+            deviceInfoListView.Width = PAGE_WIDTH;
+            deviceInfoListView.Height = PAGE_HEIGHT;
             deviceInfoListView.Grid_DeviceInfoListView.Margin = new Thickness(this.LayoutMargin);
             int columnNum = 0;
             foreach (ReportColumnData columnData in itemTitleList)
