@@ -319,12 +319,12 @@ namespace Lorvolin.Bus.AdminConsole.ReportTool
                 {
                 }
 
-                //カメラ情報表示用の背景を持つ1つのページ(cameraDataBaseView.ChildViews_DevieDataView)にcameraDataviewをカメラの数だけ追加
-                cameraDataBaseView.ChildViews_DevieDataView.Children.Add(cameraDataview);
+                //カメラ情報表示用の背景を持つ1つのページ(cameraDataBaseView.ChildViews_DeviceDataView)にcameraDataviewをカメラの数だけ追加
+                cameraDataBaseView.ChildViews_DeviceDataView.Children.Add(cameraDataview);
             }
 
             //最後の1行に限り、下線を表示しない様にしておく
-            ((ReportCameraDataView)cameraDataBaseView.ChildViews_DevieDataView.Children[cellDataList.Count - 1]).LineSeparate.Visibility = Visibility.Hidden;
+            ((ReportCameraDataView)cameraDataBaseView.ChildViews_DeviceDataView.Children[cellDataList.Count - 1]).LineSeparate.Visibility = Visibility.Hidden;
 
             //ページもろもろの設定が終わったら、最後に背景(ページ番号設定含む)を追加する
             cameraDataBaseView.TextBlock_PageNo.Text = pageNo;
